@@ -1,0 +1,40 @@
+using UnityEngine;
+
+
+public class FollowAndMove : MonoBehaviour
+{
+
+    public GameObject[] Targets;
+    public float MoveSpeed = 1.0f;
+    private int TargetCounts;
+    // Use this for initialization
+    void Start()
+    {
+        // Targets are visited from the last element backwards.
+        TargetCounts = Targets.Length - 1;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+        transform.position = Vector3.MoveTowards(transform.position, Targets[TargetCounts].transform.position, Time.deltaTime * MoveSpeed);
+        transform.LookAt(Targets[TargetCounts].transform);
+
+
+
+    }
+
+    void OnTriggerEnter(Collider col)
+    {
+        if (col.tag == "Destination")
+        {
+            // Movement stops at index 0, so the object then keeps moving toward the first target.
+            if (TargetCounts > 0)
+            {
+                TargetCounts--;
+            }
+            col.gameObject.SetActive(false);
+        }
+    }
+}

@@ -15,7 +15,7 @@ public class PlayerScript : MonoBehaviour
 	public GameObject pos;
 	public GameManager gameManager;
 	public AudioClip[] getHitAudio;
-	public LookAt arrow;
+	public BriteFen.LHLookAt arrow;
 	private bool flag;
 	/// <summary>
 	/// Static, so the sneak toggle is shared by all instances and outlives a scene reload, while

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class HealthManager : MonoBehaviour {
+    public int health = 100;
+}

@@ -111,7 +111,7 @@ public class JobTests
     [Fact]
     public void J2_ThePistolFiresOneBulletPerHalfSecondThatHitsTheGuard()
     {
-        Level level = Play(1, "wait 0.02\nface Guard2\nPlayer.gunBtn\nPlayer.ShootDown\nPlayer.ShootUp\nPlayer.ShootDown\nwait 0.2");
+        Level level = Play(1, "wait 0.02\nface Guard2\nPlayer.gunBtn\nPlayer.ShootDown\nPlayer.ShootUp\nwait 0.1\nPlayer.ShootDown\nwait 0.1");
         PlayerScript player = level.player.GetComponent<PlayerScript>();
         Assert.True(player.shoot.activeSelf && player.gun.activeSelf && player.gunCursor.activeSelf);
         Assert.Same(player.pistol_control, level.player.GetComponent<Animator>().runtimeAnimatorController);

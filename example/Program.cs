@@ -22,6 +22,7 @@ public class Level
     {
         Engine.Reset();
         PlayerPrefs.SetInt("LevelSelected", number);
+        // The gameplay scene; the menu is scene 0.
         Application.loadedLevel = 1;
 
         GameObject canvas = Make("Canvas", null, 0, 0, typeof(Canvas));

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CameraRotateLeftRight : MonoBehaviour {
     public float rotationSpeed = 20f;
-    public float angle = 45f;
+    float angle = 45f;
     float turned;
     int direction = 1;
 

@@ -142,9 +142,10 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Scripts() => Live<MonoBehaviour>().Where(s => s.enabled);
 
+        // A script disabled, deactivated or destroyed earlier in the pass is skipped.
         static void Pass(string method)
         {
-            foreach (MonoBehaviour script in Scripts())
+            foreach (MonoBehaviour script in Live<MonoBehaviour>())
                 if (script.started && script.enabled && !script.destroyed && script.gameObject.activeInHierarchy)
                     Send(script, method);
         }

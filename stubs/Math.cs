@@ -34,8 +34,6 @@ namespace UnityEngine
             Vector3 d = target - current;
             return d.magnitude <= maxDistanceDelta ? target : current + d.normalized * maxDistanceDelta;
         }
-
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     public struct Quaternion

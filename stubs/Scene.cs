@@ -125,7 +125,6 @@ namespace UnityEngine
         }
 
         public Transform root => up == null ? this : up.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform FindChild(string name) => children.Find(c => c.name == name);
         public bool IsChildOf(Transform other) => this == other || (up != null && up.IsChildOf(other));

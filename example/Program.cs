@@ -22,7 +22,7 @@ public class Level
     {
         Engine.Reset();
         PlayerPrefs.SetInt("LevelSelected", number);
-        // The gameplay scene; the menu is scene 0.
+        // The gameplay scene's index, not scene 0's.
         Application.loadedLevel = 1;
 
         GameObject canvas = Make("Canvas", null, 0, 0, typeof(Canvas));

@@ -108,7 +108,7 @@ public class Level
         return made;
     }
 
-    static GameObject Hidden(GameObject made)
+    public static GameObject Hidden(GameObject made)
     {
         made.SetActive(false);
         return made;

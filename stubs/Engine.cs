@@ -190,10 +190,10 @@ namespace UnityEngine
             routine.wake = routine.body.Current is WaitForSeconds wait ? now + wait.seconds : 0;
         }
 
-        internal static void Destroy(Object target, float t)
-        {
-            doomed.Add(((target as GameObject) ?? ((Component)target).gameObject, now + t));
-        }
+        // The game object itself, or the one a component is on.
+        internal static GameObject Holder(Object target) => (target as GameObject) ?? ((Component)target).gameObject;
+
+        internal static void Destroy(Object target, float t) => doomed.Add((Holder(target), now + t));
 
         internal static void Kill(GameObject target)
         {

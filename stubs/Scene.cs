@@ -28,7 +28,7 @@ namespace UnityEngine
 
         public static void Destroy(Object target, float t = 0) => Engine.Destroy(target, t);
 
-        public static void DontDestroyOnLoad(Object target) => ((target as GameObject) ?? ((Component)target).gameObject).transform.root.gameObject.kept = true;
+        public static void DontDestroyOnLoad(Object target) => Engine.Holder(target).transform.root.gameObject.kept = true;
 
         public static T FindObjectOfType<T>() where T : Object => Engine.Live<T>().FirstOrDefault();
     }

@@ -28,12 +28,6 @@ public class JobTests
 
     static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
-    static GameObject Hidden(GameObject made)
-    {
-        made.SetActive(false);
-        return made;
-    }
-
     static void Kill(string guard)
     {
         Get<EnemyAI>(guard).GetHit();
@@ -266,7 +260,7 @@ public class JobTests
         {
             Application.loadedLevel = 0;
             gm.gameplayAmbience1 = new GameObject("Ambience1");
-            gm.gameplayAmbience2 = Hidden(new GameObject("Ambience2"));
+            gm.gameplayAmbience2 = Level.Hidden(new GameObject("Ambience2"));
             effect = () => gm.gameplayAmbience2.activeSelf && !gm.gameplayAmbience1.activeSelf;
         }
         if (cause == "camera")
@@ -274,7 +268,7 @@ public class JobTests
             thing.tag = "sCam";
             GameObject cone = new GameObject("Cone", typeof(BoxCollider), typeof(look));
             cone.transform.parent = thing.transform;
-            GameObject guard = Hidden(new GameObject("CameraGuard", typeof(Animator)));
+            GameObject guard = Level.Hidden(new GameObject("CameraGuard", typeof(Animator)));
             cone.GetComponent<look>().guard = guard;
             effect = () => guard.activeSelf && guard.GetComponent<Animator>().GetBool("FightStance");
         }
@@ -405,10 +399,10 @@ public class JobTests
         GameObject trigger = new GameObject("Trigger", typeof(BoxCollider), typeof(PopupScript));
         PopupScript popup = trigger.GetComponent<PopupScript>();
         popup.gameplayUI = new GameObject("UI");
-        popup.popup = Hidden(new GameObject("Tip"));
+        popup.popup = Level.Hidden(new GameObject("Tip"));
         popup.timeScale = 0.5f;
         QuitApp quit = new GameObject("QuitApp", typeof(QuitApp)).GetComponent<QuitApp>();
-        quit.ExitPopup = Hidden(new GameObject("Exit"));
+        quit.ExitPopup = Level.Hidden(new GameObject("Exit"));
         Engine.Frame(0.02f);
         Assert.False(popup.gameplayUI.activeSelf || trigger.activeSelf);
         Assert.True(popup.popup.activeSelf);
@@ -452,7 +446,7 @@ public class JobTests
         UIController.backFromGame = true;
         LoadingTimer intro = Intro();
         AudioSource audio = intro.GetComponent<AudioSource>();
-        intro.SoundObj = Hidden(new GameObject("Music", typeof(AudioSource)));
+        intro.SoundObj = Level.Hidden(new GameObject("Music", typeof(AudioSource)));
         intro.Sound = new AudioClip();
         Engine.Frame(0.02f);
         intro.Sound1();

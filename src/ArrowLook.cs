@@ -13,7 +13,9 @@ public class ArrowLook : MonoBehaviour {
                 GameObject.FindGameObjectWithTag("Enemy").tag = "Untagged";
             }
 
-            lookAtObject = GameObject.FindGameObjectWithTag("Enemy").transform;
+            if (GameObject.FindGameObjectWithTag("Enemy")) {
+                lookAtObject = GameObject.FindGameObjectWithTag("Enemy").transform;
+            }
         }
         transform.LookAt(lookAtObject);
 

@@ -58,15 +58,16 @@ public class EnemyAI : MonoBehaviour {
             }
             if (nma.remainingDistance <= nma.stoppingDistance && playerDetected) {
                 animator.SetBool ("FightStance", true);
-                // StartPunching restarts itself, so it is started only once per enemy; a second
-                // start would run a parallel punch loop.
+                // StartPunching restarts itself by name, so it is started only once while in reach
+                // and stopped by name once out of reach; a second start would run a parallel loop.
                 if (!inFightingStance) {
-                    StartCoroutine (StartPunching ());
+                    StartCoroutine ("StartPunching");
                     inFightingStance = true;
                 }
             } else if (nma.remainingDistance > nma.stoppingDistance && playerDetected) {
                 animator.SetBool ("FightStance", false);
-                StopCoroutine (StartPunching ());
+                StopCoroutine ("StartPunching");
+                inFightingStance = false;
             }
         }
     }
@@ -94,7 +95,7 @@ public class EnemyAI : MonoBehaviour {
             animator.SetTrigger ("Punch");
             yield return new WaitForSeconds (reHitTime);
             animator.SetTrigger ("HitStick");
-            StartCoroutine (StartPunching ());
+            StartCoroutine ("StartPunching");
         }
     }
 
@@ -165,7 +166,7 @@ public class EnemyAI : MonoBehaviour {
 			if (PlayerPrefs.GetInt ("LevelSelected", 1) == 1 || PlayerPrefs.GetInt ("LevelSelected", 1) == 3 || PlayerPrefs.GetInt ("LevelSelected", 1) == 4 || PlayerPrefs.GetInt ("LevelSelected", 1) == 6) {
 				head.SetActive (false);
 			}
-            StopCoroutine (StartPunching ());
+            StopCoroutine ("StartPunching");
             hitting = false;
             // Health stays at or below zero, so later hits re-enter this block; the flag makes
             // each enemy count toward enemiesDefeated only once.

@@ -18,8 +18,8 @@ public class PlayerScript : MonoBehaviour
 	public BriteFen.LHLookAt arrow;
 	private bool flag;
 	/// <summary>
-	/// Static, so the sneak toggle is shared by all instances and outlives a scene reload, while
-	/// the controller swap does not carry over.
+	/// Static, so the sneak toggle is shared by all instances. Start and putting the pistol away
+	/// clear it, as the controller is then the normal one.
 	/// </summary>
 	private static bool sneak = false;
 	public bool shooter;
@@ -54,6 +54,7 @@ public class PlayerScript : MonoBehaviour
 		animator = GetComponent<Animator>();
 	
 		hm = GetComponent<HealthManager>();
+		sneak = false;
 	}
 
 	// Update is called once per frame
@@ -284,9 +285,8 @@ public class PlayerScript : MonoBehaviour
 	}
 	private void OnTriggerExit(Collider col)
 	{
-		// Leaving the Boundary volume fails the level, and unlike the other triggers it does not
-		// check gameManager.ended.
-		if (col.gameObject.CompareTag("Boundary"))
+		// Leaving the Boundary volume fails the level unless it has already ended.
+		if (col.gameObject.CompareTag("Boundary") && gameManager.ended == false)
 		{
 			print("3");
 			gameManager.StartCoroutine("LevelFailed", 1f);
@@ -349,6 +349,7 @@ public class PlayerScript : MonoBehaviour
             gunCursor.SetActive(false);
             cam_pos.transform.localPosition = new Vector3(0.43f, 1.372f, 0.043f);
             gameObject.GetComponent<Animator>().runtimeAnimatorController = normal_control;
+            sneak = false;
             gun_flag = false;
         }
     }

@@ -12,12 +12,17 @@ public class QuitApp : MonoBehaviour
 
     void Start()
     {
-        // Only the first instance is kept across scenes; later copies stay as normal scene
-        // objects.
+        // Only the first instance is kept across scenes; a later copy hands it this scene's popup
+        // and stops reacting itself, so one prompt shows.
         if (!instance)
         {
             instance = this;
             DontDestroyOnLoad(this);
+        }
+        else
+        {
+            instance.ExitPopup = ExitPopup;
+            enabled = false;
         }
     }
     void Update()

@@ -161,9 +161,9 @@ namespace UnityEngine
                 Enable(child);
         }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator body)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator body, string name = null)
         {
-            Coroutine routine = new Coroutine { owner = owner, body = body };
+            Coroutine routine = new Coroutine { owner = owner, body = body, name = name };
             routines.Add(routine);
             Advance(routine);
             return routine;

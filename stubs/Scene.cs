@@ -169,10 +169,10 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             object[] args = value == null ? new object[0] : new[] { value };
-            return Engine.Start(this, (IEnumerator)Engine.Call(this, Engine.Method(GetType(), methodName, args.Length), args));
+            return Engine.Start(this, (IEnumerator)Engine.Call(this, Engine.Method(GetType(), methodName, args.Length), args), methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine) => Engine.routines.RemoveAll(r => r.body == routine);
+        public void StopCoroutine(string methodName) => Engine.routines.RemoveAll(r => r.owner == this && r.name == methodName);
 
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Later { owner = this, method = methodName, at = Engine.now + time, repeat = repeatRate });
@@ -186,6 +186,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator body;
+        internal string name;
         internal int frame;
         internal double wake;
     }

@@ -184,12 +184,17 @@ public class JobTests
         Assert.Single(level.player.GetComponent<AudioSource>().oneShots);
         Run(level, "move 0 -20\nwait 0.1");
         Assert.False(guard.GetBool("FightStance"));
-        Run(level, "move 0 0\nGuard1.SetHittingTrue\nwait 0.1");
+        int punches = guard.triggers.Count;
+        Run(level, "wait 2.5");
+        Assert.Equal(punches, guard.triggers.Count);
+        Run(level, "move 0 0\nwait 2");
+        Assert.Equal("Punch", guard.triggers[punches]);
+        Run(level, "Guard1.SetHittingTrue\nwait 0.1");
         Assert.Equal(0, health.health);
         Assert.True(level.player.GetComponent<Animator>().GetBool("Dead"));
         Assert.False(level.player.transform.GetChild(1).gameObject.activeSelf);
         Run(level, "wait 2.5");
-        int punches = guard.triggers.Count;
+        punches = guard.triggers.Count;
         Run(level, "wait 1.5");
         Assert.True(level.failed.activeSelf);
         Assert.Equal(punches, guard.triggers.Count);
@@ -428,6 +433,13 @@ public class JobTests
         Assert.Equal("GamePlay", Application.loadedLevelName);
         Assert.True(quit);
         Assert.False(second || player);
+        QuitApp back = new GameObject("QuitApp3", typeof(QuitApp)).GetComponent<QuitApp>();
+        back.ExitPopup = Level.Hidden(new GameObject("Exit3"));
+        Engine.Frame(0.02f);
+        Escape();
+        Escape();
+        Assert.True(back.ExitPopup.activeSelf);
+        Assert.Equal(2, ConsoliAds.Instance.shown.Count);
     }
 
     static LoadingTimer Intro()

@@ -7,7 +7,7 @@ public class EnemyHealthBarScript : MonoBehaviour
     public int health;
     public Transform myTransform;
     public HealthManager hm;
-    public Vector3 guu;
+    public Vector3 barScale;
 
     void Start()
     {
@@ -30,8 +30,8 @@ public class EnemyHealthBarScript : MonoBehaviour
             health = hm.health;
             // Float casts avoid integer division; 50 of 100 health scales the bar to 0.5 width.
             // maxHealth must not be zero.
-            guu = new Vector3((float)health / (float)maxHealth, 1, 1);
-            myTransform.localScale = guu;
+            barScale = new Vector3((float)health / (float)maxHealth, 1, 1);
+            myTransform.localScale = barScale;
 
         }
         else

@@ -6,20 +6,20 @@ public class FollowAndMove : MonoBehaviour
 
     public GameObject[] Targets;
     public float MoveSpeed = 1.0f;
-    private int TargetCounts;
+    private int TargetIndex;
     // Use this for initialization
     void Start()
     {
         // Targets are visited from the last element backwards.
-        TargetCounts = Targets.Length - 1;
+        TargetIndex = Targets.Length - 1;
     }
 
     // Update is called once per frame
     void Update()
     {
 
-        transform.position = Vector3.MoveTowards(transform.position, Targets[TargetCounts].transform.position, Time.deltaTime * MoveSpeed);
-        transform.LookAt(Targets[TargetCounts].transform);
+        transform.position = Vector3.MoveTowards(transform.position, Targets[TargetIndex].transform.position, Time.deltaTime * MoveSpeed);
+        transform.LookAt(Targets[TargetIndex].transform);
 
 
 
@@ -30,9 +30,9 @@ public class FollowAndMove : MonoBehaviour
         if (col.tag == "Destination")
         {
             // Movement stops at index 0, so the object then keeps moving toward the first target.
-            if (TargetCounts > 0)
+            if (TargetIndex > 0)
             {
-                TargetCounts--;
+                TargetIndex--;
             }
             col.gameObject.SetActive(false);
         }

@@ -16,7 +16,7 @@ public class PlayerScript : MonoBehaviour
 	public GameManager gameManager;
 	public AudioClip[] getHitAudio;
 	public BriteFen.LHLookAt arrow;
-	private bool flag;
+	private bool fireBullet;
 	/// <summary>
 	/// Static, so the sneak toggle is shared by all instances. Start and putting the pistol away
 	/// clear it, as the controller is then the normal one.
@@ -61,13 +61,13 @@ public class PlayerScript : MonoBehaviour
 	void Update()
 	{
 
-		if (flag == true) {
+		if (fireBullet == true) {
 
-            // The fire coroutine sets flag 0.3 s after the press, so the bullet spawns mid-swing.
-            // Only the newest bullet is kept in prefab, and it is destroyed after 5 s.
+            // The fire coroutine sets fireBullet 0.3 s after the press, so the bullet spawns
+            // mid-swing. Only the newest bullet is kept in prefab, and it is destroyed after 5 s.
             prefab = Instantiate(bullet, pos.transform.position, transform.rotation) as GameObject;
             sound.GetComponent<AudioSource>().Play();
-            flag = false;
+            fireBullet = false;
 			Destroy (prefab.gameObject, 5f);
 
 		}
@@ -134,7 +134,7 @@ public class PlayerScript : MonoBehaviour
 	{
 
 		yield return new WaitForSeconds(0.3f);
-		flag = true;
+		fireBullet = true;
 	}
 	IEnumerator shootTimer()
 	{

@@ -36,7 +36,7 @@ public class EnemyAI : MonoBehaviour {
 
     void Start () {
         player = GameObject.FindWithTag ("Player");
-        gameManager = FindObjectOfType<GameManager> ().GetComponent<GameManager> ();
+        gameManager = FindObjectOfType<GameManager> ();
         nma = GetComponent<NavMeshAgent> ();
         animator = GetComponent<Animator> ();
         hm = GetComponent<HealthManager> ();

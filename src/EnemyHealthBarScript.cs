@@ -28,16 +28,16 @@ public class EnemyHealthBarScript : MonoBehaviour
             }
 
             health = hm.health;
-            // Float casts avoid integer division; 50 of 100 health scales the bar to 0.5 width.
+            // The float cast avoids integer division; 50 of 100 health scales the bar to 0.5 width.
             // maxHealth must not be zero.
-            barScale = new Vector3((float)health / (float)maxHealth, 1, 1);
+            barScale = new Vector3((float)health / maxHealth, 1, 1);
             myTransform.localScale = barScale;
 
         }
         else
         {
             // At zero health the bar's grandparent is destroyed.
-            Destroy(gameObject.transform.parent.transform.parent.gameObject);
+            Destroy(gameObject.transform.parent.parent.gameObject);
         }
     }
 }

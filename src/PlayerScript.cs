@@ -68,7 +68,7 @@ public class PlayerScript : MonoBehaviour
             prefab = Instantiate(bullet, pos.transform.position, transform.rotation) as GameObject;
             sound.GetComponent<AudioSource>().Play();
             fireBullet = false;
-			Destroy (prefab.gameObject, 5f);
+			Destroy (prefab, 5f);
 
 		}
 		Vector3 forward  = transform.TransformDirection (Vector3.forward);
@@ -76,7 +76,7 @@ public class PlayerScript : MonoBehaviour
 		{
 			// Velocity is reapplied every frame along the player's current facing, so the latest
 			// bullet follows the player's turns until it is destroyed.
-			prefab.GetComponent<Rigidbody> ().velocity = new Vector3 (forward.x , forward.y, forward.z) * 40;
+			prefab.GetComponent<Rigidbody> ().velocity = forward * 40;
 		}
 
 		if (Physics.Raycast (origin.transform.position, forward, 100))

@@ -24,7 +24,7 @@ public class Shoot : MonoBehaviour {
         player = GameObject.FindWithTag("Player");
         animator = GetComponent<Animator>();
         nma = GetComponent<NavMeshAgent>();
-        ingame = FindObjectOfType<Canvas>().GetComponent<Canvas>().transform.GetChild(0).gameObject;
+        ingame = FindObjectOfType<Canvas>().transform.GetChild(0).gameObject;
         GetComponent<EnemyAI>().player = player;
         timer = 0;
         // timer counts 1.5 second ticks, so the check timer >= 3 means at least 4.5 seconds
@@ -72,7 +72,7 @@ public class Shoot : MonoBehaviour {
                 // Only the latest bullet is pushed, along this guard's forward at 40 units per
                 // second, each frame until it is destroyed.
                 if (prefab)
-                    prefab.GetComponent<Rigidbody>().velocity = new Vector3(fwd.x, fwd.y, fwd.z) * 40;
+                    prefab.GetComponent<Rigidbody>().velocity = fwd * 40;
             }
         }
     }
@@ -86,7 +86,7 @@ public class Shoot : MonoBehaviour {
                 sound.GetComponent<AudioSource>().Play();
 
                 prefab = Instantiate(bullet, pos.transform.position, pos.transform.rotation) as GameObject;
-                Destroy(prefab.gameObject, 2);
+                Destroy(prefab, 2);
 
                 // Resetting the tick count starts the next 4.5 second wait.
                 timer = 0;

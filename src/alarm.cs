@@ -4,7 +4,7 @@ public class alarm : MonoBehaviour {
     GameManager gm;
     public Camera pCam;
     void Start() {
-        gm = FindObjectOfType<GameManager>().GetComponent<GameManager>();
+        gm = FindObjectOfType<GameManager>();
     }
 
     /// <summary>

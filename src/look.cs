@@ -9,7 +9,7 @@ public class look : MonoBehaviour {
     Vector3 pos;
 
     void Start() {
-        GM = FindObjectOfType<GameManager>().GetComponent<GameManager>();
+        GM = FindObjectOfType<GameManager>();
         ingame = GM.inGame;
     }
 
@@ -22,7 +22,7 @@ public class look : MonoBehaviour {
             print("root = " + gameObject.transform.root.tag);
             if (gameObject.transform.root.tag == "Enemy") {
                 gameObject.transform.root.GetComponent<NavMeshAgent>().speed = 0;
-                gameObject.transform.root.transform.LookAt(col.gameObject.transform.position);
+                gameObject.transform.root.LookAt(col.gameObject.transform.position);
             }
             // The vision trigger is shrunk to almost nothing so it does not fire again for the
             // same sighting.
@@ -54,19 +54,19 @@ public class look : MonoBehaviour {
     void hit() {
         if (gameObject.transform.root.tag == "Enemy") {
             print("enemy");
-            gameObject.transform.root.transform.LookAt(player.transform.position);
+            gameObject.transform.root.LookAt(player.transform.position);
             gameObject.transform.root.position = pos;
             gameObject.transform.root.GetComponent<Animator>().SetBool("FightStance", true);
             gameObject.transform.root.GetComponent<Animator>().SetTrigger("HitStick");
-            player.gameObject.GetComponent<PlayerScript>().StartCoroutine("EnterEyeVision");
+            player.GetComponent<PlayerScript>().StartCoroutine("EnterEyeVision");
         } else if (gameObject.transform.parent.tag == "sCam") {
             print("sCam");
             guard.transform.position = pos;
             guard.SetActive(true);
             guard.transform.LookAt(player.transform.position);
             guard.GetComponent<Animator>().SetBool("FightStance", true);
-            guard.gameObject.transform.root.GetComponent<Animator>().SetTrigger("HitStick");
-            player.gameObject.GetComponent<PlayerScript>().StartCoroutine("EnterEyeVision");
+            guard.transform.root.GetComponent<Animator>().SetTrigger("HitStick");
+            player.GetComponent<PlayerScript>().StartCoroutine("EnterEyeVision");
         }
     }
 }

@@ -12,7 +12,7 @@ public class s_cam : MonoBehaviour {
         print("trigger");
         if (col.gameObject.tag == "bullet") {
             gameObject.GetComponent<CameraRotateLeftRight>().rotationSpeed = 0;
-            cone.gameObject.SetActive(false);
+            cone.SetActive(false);
             cam.SetActive(false);
 
         }

@@ -12,7 +12,7 @@ public class walk : MonoBehaviour {
     void Start() {
         player = GameObject.FindWithTag("Player");
 
-        gameManager = FindObjectOfType<GameManager>().GetComponent<GameManager>();
+        gameManager = FindObjectOfType<GameManager>();
         GetComponent<EnemyAI>().player = player;
 
         // The first two children are the waypoints; unparenting them keeps them from moving with

@@ -43,7 +43,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_MeleeHitsAGuardOncePer04SecondsAndItDiesOnce()
+    public void MeleeHitsAGuardOncePer04SecondsAndItDiesOnce()
     {
         Level level = Play(1, "wait 3\nPlayer.SetHittingTrue\nwait 0.2");
         GameObject guard = GameObject.Find("Guard1");
@@ -103,7 +103,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_ThePistolFiresOneBulletPerHalfSecondThatHitsTheGuard()
+    public void ThePistolFiresOneBulletPerHalfSecondThatHitsTheGuard()
     {
         Level level = Play(1, "wait 0.02\nface Guard2\nPlayer.gunBtn\nPlayer.ShootDown\nPlayer.ShootUp\nwait 0.1\nPlayer.ShootDown\nwait 0.1");
         PlayerScript player = level.player.GetComponent<PlayerScript>();
@@ -139,7 +139,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_TheLastDeathShowsTheWayAndOnlyThenTheTargetCompletes()
+    public void TheLastDeathShowsTheWayAndOnlyThenTheTargetCompletes()
     {
         Level level = Play(1, "wait 0.02\nmove 0 -8\nwait 0.04");
         Assert.True(level.gameManager.UIController.GetComponent<UIController>().helpText1.activeSelf);
@@ -154,7 +154,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_AnEndedLevelShowsItsScreenAfterTheDelayAndStartsNothingMore()
+    public void AnEndedLevelShowsItsScreenAfterTheDelayAndStartsNothingMore()
     {
         Level level = Play(1, "wait 0.02");
         level.gameManager.StartCoroutine("LevelFailed", 2f);
@@ -171,7 +171,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_AGuardInReachPunchesAndItsForearmHurtsThePlayerOncePerPunch()
+    public void AGuardInReachPunchesAndItsForearmHurtsThePlayerOncePerPunch()
     {
         Level level = Play(2, "wait 2.5");
         Animator guard = Get<Animator>("Guard1");
@@ -201,7 +201,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_AGuardInRangeShootsThePlayerOnlyWhileInSight()
+    public void AGuardInRangeShootsThePlayerOnlyWhileInSight()
     {
         Level level = Play(7, "wait 3.2");
         Animator guard = Get<Animator>("Guard1");
@@ -215,7 +215,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_AGuardThatSeesThePlayerStrikesAndTheLevelFails()
+    public void AGuardThatSeesThePlayerStrikesAndTheLevelFails()
     {
         Level level = Play(1, "wait 0.1");
         GameObject guard = GameObject.Find("Guard1");
@@ -241,7 +241,7 @@ public class JobTests
     [InlineData("boundary", 1)]
     [InlineData("scene 0", 3)]
     [InlineData("camera", 3)]
-    public void J7_EachAlarmFailsTheLevelAfterItsDelay(string cause, float delay)
+    public void EachAlarmFailsTheLevelAfterItsDelay(string cause, float delay)
     {
         Level level = Play(1, "wait 0.02");
         GameManager gm = level.gameManager;
@@ -284,7 +284,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_AGuardWalksBackAndForthBetweenItsWaypoints()
+    public void AGuardWalksBackAndForthBetweenItsWaypoints()
     {
         Fresh();
         new GameObject("GameManager", typeof(GameManager));
@@ -309,7 +309,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_ACameraTurnsToAndFroUntilABulletHitsIt()
+    public void ACameraTurnsToAndFroUntilABulletHitsIt()
     {
         Fresh();
         GameObject cam = new GameObject("SecurityCam", typeof(BoxCollider), typeof(CameraRotateLeftRight), typeof(s_cam));
@@ -327,7 +327,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_TheEnemyArrowTurnsFlatToTheFirstLiveGuard()
+    public void TheEnemyArrowTurnsFlatToTheFirstLiveGuard()
     {
         Level level = Play(1, "wait 0.02");
         Transform arrow = level.player.transform.GetChild(1);
@@ -344,7 +344,7 @@ public class JobTests
     [Theory]
     [InlineData(8, 180)]
     [InlineData(9, 270)]
-    public void J10_TheEndArrowPointsAtTheEndPointOrFirstAtTheCar(int number, float yaw)
+    public void TheEndArrowPointsAtTheEndPointOrFirstAtTheCar(int number, float yaw)
     {
         Level level = Play(number, "wait 0.02");
         Transform arrow = level.player.transform.GetChild(0);
@@ -358,7 +358,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_TheHealthBarShrinksWithHealthAndGoesAtZero()
+    public void TheHealthBarShrinksWithHealthAndGoesAtZero()
     {
         Level level = Play(1, "wait 0.02");
         Transform bar = GameObject.Find("Guard1").transform.FindChild("HealthBar");
@@ -371,7 +371,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_SneakIsSharedByAllPlayersAndWeaponChangeAlternates()
+    public void SneakIsSharedByAllPlayersAndWeaponChangeAlternates()
     {
         Level level = Play(1, "wait 0.02");
         PlayerScript player = level.player.GetComponent<PlayerScript>();
@@ -396,7 +396,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_APopupPausesAndTwoQuickEscapesOfferToQuit()
+    public void APopupPausesAndTwoQuickEscapesOfferToQuit()
     {
         Fresh();
         ConsoliAds.Instance.shown.Clear();
@@ -450,7 +450,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_TheIntroPlaysOnceAndLaterMenusSkipItWithAds()
+    public void TheIntroPlaysOnceAndLaterMenusSkipItWithAds()
     {
         Fresh();
         ConsoliAds.Instance.shown.Clear();
@@ -481,7 +481,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_SceneEffectsRunOnTheirOwn()
+    public void SceneEffectsRunOnTheirOwn()
     {
         Fresh();
         GameObject faded = new GameObject("Faded");

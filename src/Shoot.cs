@@ -15,7 +15,7 @@ public class Shoot : MonoBehaviour {
     public GameObject sound;
     RaycastHit hit;
     Vector3 fwd;
-    bool raycast;
+    bool playerInSight;
 
     int timer;
 
@@ -38,18 +38,18 @@ public class Shoot : MonoBehaviour {
     void Update() {
         fwd = transform.TransformDirection(Vector3.forward);
 
-        // raycast is refreshed every frame, so startShoot only fires while the player is straight
-        // ahead of pos within 1000 units.
+        // playerInSight is refreshed every frame, so startShoot only fires while the player is
+        // straight ahead of pos within 1000 units.
         bool hasHit = Physics.Raycast(pos.transform.position, fwd, out hit, 1000);
         Debug.DrawRay(pos.transform.position, fwd, Color.red);
         if (hasHit) {
             print("ray cast collider = " + hit.collider.gameObject.tag + hit.collider.gameObject.name);
             if (hit.collider.gameObject.tag == "Player")
-                raycast = true;
+                playerInSight = true;
             else
-                raycast = false;
+                playerInSight = false;
         } else
-            raycast = false;
+            playerInSight = false;
 
 
 
@@ -80,7 +80,7 @@ public class Shoot : MonoBehaviour {
     public void startShoot() {
         // Without line of sight the shooting animation is switched off and the timer keeps
         // counting.
-        if (raycast) {
+        if (playerInSight) {
             if (GetComponent<HealthManager>().health > 0) {
                 animator.SetBool("Shooting", true);
                 sound.GetComponent<AudioSource>().Play();
